@@ -511,6 +511,8 @@ public class ball : MonoBehaviour {
 				bEnterBall = true;
 				DayCtrl.GetUICtrl().AddScore(10);
 				PlaySound(clip[23]);
+				DayCtrl.GetUICtrl().ShowGoal();
+				collider.GetComponent<animCircle>().BeHit();
 
 
 			}else{
