@@ -213,8 +213,7 @@ namespace UnityEngine
 
 		static void Trigger(BoxCollider self, BoxCollider other)
 		{
-			foreach (var c in self.gameObject.components.ToArray())
-				if (c is MonoBehaviour && self.gameObject.activeInHierarchy && other.gameObject.activeInHierarchy) Call(c, "OnTriggerEnter", other);
+			if (self.gameObject.activeInHierarchy && other.gameObject.activeInHierarchy) self.gameObject.SendMessage("OnTriggerEnter", other);
 		}
 	}
 }
