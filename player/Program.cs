@@ -29,7 +29,9 @@ public static class Program
 	public static void Run(TextReader input)
 	{
 		string line;
-		while (!Engine.quit && (line = input.ReadLine()) != null) Do(line);
+		while (!Engine.quit && (line = input.ReadLine()) != null)
+			try { Do(line); }
+			catch (FormatException) { Console.WriteLine(Help); } // a number that does not read: the command is not done
 	}
 
 	public static void Do(string line)

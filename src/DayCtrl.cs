@@ -337,6 +337,10 @@ public class DayCtrl : MonoBehaviour {
 
     void DelayShow()
     {
+        if (best < score)
+        {
+            best = score;
+        }
         if (!ball.bContinue)
         {
             BtContinue.gameObject.SetActive(true);
@@ -345,10 +349,6 @@ public class DayCtrl : MonoBehaviour {
         }
         else
         {
-            if (best < score)
-            {
-                best = score;
-            }
             txtBest.gameObject.SetActive(true);
             txtBest.text = best.ToString();
             bestDay.SetActive(true);

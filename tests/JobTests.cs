@@ -87,6 +87,20 @@ public class JobTests
 	}
 
 	[Fact]
+	public void ReplayAfterAPinWithoutContinuingSavesTheNewBest()
+	{
+		Launch(1);
+		Do("tap");
+		Land(2);
+		Steer(241);
+		Until(() => Shown("BtContinue"));
+		int score = Score;
+		Assert.True(score > 0);
+		Do("click Canvas/Day/BtReplay", "wait 2");
+		Assert.Equal(score, PlayerPrefs.GetInt("best"));
+	}
+
+	[Fact]
 	public void SteeringOffTheTilesEndsOnTheFloorAndReplayLoadsTheLevelAgain()
 	{
 		Launch(1, ("best", 500));
@@ -171,7 +185,7 @@ public class JobTests
 	public void QuitEndsThePlayersLoop()
 	{
 		Launch(1);
-		Program.Run(new StringReader("click Canvas/BtQuit\ntap\n"));
+		Program.Run(new StringReader("wait x\nclick Canvas/BtQuit\ntap\n"));
 		Assert.True(Engine.quit);
 		Assert.DoesNotContain("[sound] tap", Lines);
 	}
