@@ -54,18 +54,18 @@ public class ball : MonoBehaviour {
 	Color[] colors;
 
 	GameObject[] PrefabCubes;
-	GameObject[] obj01 = new GameObject[8];
-	GameObject[] obj02 = new GameObject[8];
-	GameObject[] obj03 = new GameObject[8];
-	GameObject[] obj04 = new GameObject[8];
-	GameObject[] obj05 = new GameObject[8];
-	GameObject[] obj06 = new GameObject[8];
-	GameObject[] obj07 = new GameObject[8];
-	GameObject[] obj08 = new GameObject[8];
-	GameObject[] obj09 = new GameObject[8];
-	GameObject[] obj10 = new GameObject[8];
-	GameObject[] obj11 = new GameObject[8];
-	GameObject[] obj12 = new GameObject[8];
+	GameObject[] obj01 = new GameObject[objBufferNum];
+	GameObject[] obj02 = new GameObject[objBufferNum];
+	GameObject[] obj03 = new GameObject[objBufferNum];
+	GameObject[] obj04 = new GameObject[objBufferNum];
+	GameObject[] obj05 = new GameObject[objBufferNum];
+	GameObject[] obj06 = new GameObject[objBufferNum];
+	GameObject[] obj07 = new GameObject[objBufferNum];
+	GameObject[] obj08 = new GameObject[objBufferNum];
+	GameObject[] obj09 = new GameObject[objBufferNum];
+	GameObject[] obj10 = new GameObject[objBufferNum];
+	GameObject[] obj11 = new GameObject[objBufferNum];
+	GameObject[] obj12 = new GameObject[objBufferNum];
 	GameObject[] obj13 = new GameObject[3];
 	GameObject[] obj14 = new GameObject[1];
 	GameObject[] obj15 = new GameObject[1];
@@ -218,7 +218,7 @@ public class ball : MonoBehaviour {
 		colors [7] 		=	new Color(252.5f/255,105.5f/255,114.5f/255);
 		colors [8] 		=	new Color(232/255f,145.5f/255,75.5f/255);
 		colors [9] 		=	new Color(184.5f/255,83.5f/255,221/255f);
-		colors [BeSuperNum] 		=	new Color(247.5f/255,208.5f/255,123/255f);
+		colors [10] 		=	new Color(247.5f/255,208.5f/255,123/255f);
 		colors [11] 	=	new Color(238/255f,231/255f,21/255f);
 		colors [12] 	=	new Color(252.5f/255,172.5f/255,112/255f);
 		colors [13] 	=	new Color(151/255f,109.5f/255,233/255f);
@@ -546,7 +546,7 @@ public class ball : MonoBehaviour {
 			} else if (collider.name == "dot") {
 				bHitDot = true;
 				sucCount++;
-				if (sucCount > 10) {
+				if (sucCount > BeSuperNum) {
 					sucCount = 0;
 				}
 				if (sucCount > 5) {
@@ -561,7 +561,7 @@ public class ball : MonoBehaviour {
 					} else {
 						PlaySound (clip [sucCount + 9]);
 					}
-					if (sucCount == 10) {
+					if (sucCount == BeSuperNum) {
 						PlaySound(clip[14]);  
 						DayCtrl.GetUICtrl ().ShowPrefect ();
 					} 
@@ -1083,7 +1083,7 @@ public class ball : MonoBehaviour {
 		print(blockList.Count);
 		gold = new int[blockList.Count];
 		for(int step=7,j=0;j<blockList.Count/step;j++){
-			gold[Random.Range(0,7) + j * step] = 1;
+			gold[Random.Range(0,step) + j * step] = 1;
 		}
 	}
 
