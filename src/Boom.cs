@@ -39,7 +39,7 @@ public class Boom : MonoBehaviour {
         Transform tmpTrs = prefab.transform.parent;
         for (int i = 0; i < partNumGold; i++)
         {
-            objPartGold[i] = Instantiate(prefab) as GameObject;
+            objPartGold[i] = Instantiate(prefab);
             objPartGold[i].transform.SetParent(tmpTrs);
             objPartGold[i].transform.localRotation = Random.rotation;
             dirGold[i] = Random.insideUnitSphere * 0.1f;
@@ -52,7 +52,7 @@ public class Boom : MonoBehaviour {
 
         for (int i = 0; i < partNumBall; i++)
         {
-            objPartBall[i] = Instantiate(prefab) as GameObject;
+            objPartBall[i] = Instantiate(prefab);
             objPartBall[i].transform.SetParent(tmpTrs);
             objPartBall[i].transform.localRotation = Random.rotation;
             dirBall[i] = Random.insideUnitSphere * 0.1f;

@@ -603,9 +603,8 @@ public class ball : MonoBehaviour {
 					trailRender2.Stop ();
 				}
 				addY = collider.transform.position.y;
-				float posInAir = addY;
 
-				if(posInAir > 0){
+				if(addY > 0){
 					PlaySound(clip[22]);
 					Invoke("DelayShowAnim",0.3f);
 				}else if(bEnterBall){
@@ -644,7 +643,7 @@ public class ball : MonoBehaviour {
 					happy.ShowHappy ();
 					OnFinish ();
 				}
-				int progress_index = (int)((float)hitCount / (float)(blockList.Count - 1) *100);
+				int progress_index = (int)((float)hitCount / (blockList.Count - 1) *100);
 				if (progress_index > 100) {
 					progress_index = 100;
 				}
