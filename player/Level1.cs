@@ -133,6 +133,6 @@ public static class Level1
 			Make("best", p);
 			for (int i = 1; i <= 6; i++) Make("num" + i, p).AddComponent<Image>();
 		}
-		c.FindChild("BtQuit").GetComponent<Button>().onClick.AddListener(ballCtrl.QnBtQuit);
+		c.FindChild("BtQuit").GetComponent<Button>().onClick.AddListener(ballCtrl.OnBtQuit);
 	}
 }

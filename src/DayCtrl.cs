@@ -429,10 +429,10 @@ public class DayCtrl : MonoBehaviour {
         }
     }
 
-    public void AddHit(int suecss)
+    public void AddHit(int success)
     {
         ResetHit();
-        hit = suecss;
+        hit = success;
         if (hit >= 1)
         {
             curScoreDay[0].sprite = spriteDay[1];

@@ -591,8 +591,8 @@ public class ball : MonoBehaviour {
 				bHitGold = true;
 				PlaySound (clip [11]);
 				DayCtrl.GetUICtrl ().AddGold ();
-				CubeCtrl dotCtrl = collider.transform.parent.GetComponent<CubeCtrl> ();
-				dotCtrl.goldCtrl.BeHit ();
+				CubeCtrl cubeCtrl = collider.transform.parent.GetComponent<CubeCtrl> ();
+				cubeCtrl.goldCtrl.BeHit ();
 			} else {
 				trail1Count ++;
 				trail2Count ++;
@@ -804,7 +804,7 @@ public class ball : MonoBehaviour {
 		Time.timeScale = timeScale[curSpeedNum];
 	}
 
-	public void QnBtQuit(){
+	public void OnBtQuit(){
 		Application.Quit ();
 	}
 
